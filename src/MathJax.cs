@@ -126,7 +126,7 @@ class MathJax : IMathRenderer
 
             // The page file is expected beside the current assembly's path.
             m_browserHost.Navigate(new Uri(
-                $"file:///{srcFilename}/MathEditor.index.html"
+                Path.Combine(srcFilename, "MathEditor.index.html")
             ));
         }
         catch (Exception ex)

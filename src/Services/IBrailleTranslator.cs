@@ -1,0 +1,6 @@
+namespace MathEditor.Services;
+
+interface IBrailleTranslator
+{
+    bool TranslateBrailleAsciiToLaTeX(string brailleAscii, out string latex);
+}

@@ -1,0 +1,12 @@
+namespace MathEditor.Services;
+
+enum FileLocation
+{
+    CurrentAssembly,
+    DuxburyRuntime,
+}
+
+interface IFileLocationResolver
+{
+    string GetPath(FileLocation fileLocation);
+}

@@ -1,0 +1,6 @@
+namespace MathEditor.Services;
+
+interface IMathServer
+{
+    bool ShowMathViewer(string mathML);
+}

@@ -1,0 +1,8 @@
+namespace MathEditor.Services;
+
+enum Logger
+{
+    BrailleTranslator,
+    MathRenderer,
+    MathServer,
+}
