@@ -55,7 +55,7 @@ class ChromiumBrowserHost : IBrowserHost, IDisposable
 
     public void Dispose()
     {
-        Run(async () => { await m_browser.CloseAsync(); return true; });
+        Task.Run(m_browser.CloseAsync).GetAwaiter().GetResult();
     }
 
     /// <summary>
