@@ -43,6 +43,19 @@ static int IsLetter(uint16_t c)
     return c < 128 && isalpha(c);
 }
 
+/* Closes every open superscript, going back to the baseline. */
+static int CloseSuperscripts(Output *output, int *openSuperscripts)
+{
+    for (; *openSuperscripts > 0; (*openSuperscripts)--)
+    {
+        if (!Append(output, "}"))
+        {
+            return 0;
+        }
+    }
+    return 1;
+}
+
 static uint16_t TranslateLine(Output *output, const uint16_t *cell, const uint16_t *end)
 {
     int openSuperscripts = 0;
@@ -86,12 +99,10 @@ static uint16_t TranslateLine(Output *output, const uint16_t *cell, const uint16
         }
         else if (c == '"')
         {
-            for (text = ""; openSuperscripts > 0; openSuperscripts--)
+            text = "";
+            if (!CloseSuperscripts(output, &openSuperscripts))
             {
-                if (!Append(output, "}"))
-                {
-                    return BRLTRN_ERROR_OUTPUT_SIZE;
-                }
+                return BRLTRN_ERROR_OUTPUT_SIZE;
             }
         }
         else
@@ -105,15 +116,8 @@ static uint16_t TranslateLine(Output *output, const uint16_t *cell, const uint16
         }
     }
 
-    for (; openSuperscripts > 0; openSuperscripts--)
-    {
-        if (!Append(output, "}"))
-        {
-            return BRLTRN_ERROR_OUTPUT_SIZE;
-        }
-    }
-
-    return Append(output, "\\)\n") ? BRLTRN_SUCCESS : BRLTRN_ERROR_OUTPUT_SIZE;
+    return CloseSuperscripts(output, &openSuperscripts) && Append(output, "\\)\n")
+        ? BRLTRN_SUCCESS : BRLTRN_ERROR_OUTPUT_SIZE;
 }
 
 uint16_t BRLTRN_CreateW(const uint16_t *translationTable, const uint16_t *scanningTable,
