@@ -43,7 +43,7 @@ partial class DuxburyTranslator : IBrailleTranslator, IDisposable
     static extern ushort BRLTRN_TranslateString(
         IntPtr hEngine,
         string lpInput,
-        System.Text.StringBuilder lpOutput,
+        StringBuilder lpOutput,
         ushort wOutputSize,
         ushort wInputCursorPos,
         ref ushort pwOutputCursorPos);
