@@ -84,7 +84,7 @@ class BrailleAscii
     };
 
     /// <summary>
-    /// Indicates whether the string contains chars only of the ASCII-BRLLLE characters.
+    /// Indicates whether the string contains chars only of the ASCII-BRAILLE characters.
     /// </summary>
     /// <remarks>
     /// The check is based on Char.ToUpper on the target char as ASCII-BRAILLE doesn't differentiate between upper/lower case.
@@ -126,7 +126,7 @@ class BrailleAscii
         // of patterns.
         foreach(byte dotPattern in dotPatterns)
         {
-            result += CharFromDotPattern(dotPattern).ToString();
+            result += CharFromDotPattern(dotPattern);
         }
 
         return result;
@@ -151,8 +151,7 @@ class BrailleAscii
 
         foreach (char c in brailleAsciiText)
         {
-            byte dotPattern = DotPatternFromChar(c);
-            result.Add(dotPattern);
+            result.Add(DotPatternFromChar(c));
         }
 
         return result;
