@@ -29,7 +29,7 @@ class LatexKnownSubstitutions
         { new Regex(@"\\,", DefaultRegexOptions), @"" },
     };
 
-    // For each pass through the input texted, apply this substitution zero or more times while Regex.Replace() finds matches.
+    // For each pass through the input text, apply this substitution zero or more times while Regex.Replace() finds matches.
     // Key: matching pattern; Value: replacement.
     private static readonly Dictionary<Regex, string> m_multiPassSubstitutions = new()
     {
